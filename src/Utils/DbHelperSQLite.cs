@@ -12,14 +12,15 @@ namespace Telegreeting.Utils
     {
         private static readonly string connectionString = "Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "telegreeting.db");
 
+        static DbHelperSQLite()
+        {
+            ExecuteSql("CREATE TABLE IF NOT EXISTS devices (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, address TEXT, type TEXT, password TEXT);");
+        }
+
         private static SqliteConnection Open()
         {
             SqliteConnection connection = new SqliteConnection(connectionString);
             connection.Open();
-            using (SqliteCommand cmd = new SqliteCommand("CREATE TABLE IF NOT EXISTS devices (id INTEGER PRIMARY KEY AUTOINCREMENT, name TEXT, address TEXT, type TEXT, password TEXT);", connection))
-            {
-                cmd.ExecuteNonQuery();
-            }
             return connection;
         }
 
