@@ -206,16 +206,18 @@ namespace Telegreeting
         {
             DevicesList = new ObservableCollection<Model.Devices>();
             string szSQL = "select * from devices";
-            var r = DbHelperSQLite.ExecuteReader(szSQL);
-            while (r.Read())
+            using (var r = DbHelperSQLite.ExecuteReader(szSQL))
             {
-                Model.Devices tmp = new Model.Devices();
-                tmp.Id = r.GetInt32(0);
-                tmp.Name = r.GetString(1);
-                tmp.Address = r.GetString(2);
-                tmp.Type = r.GetString(3);
-                tmp.Password = Utils.Encrypt.DecryptDES(r.GetString(4), "CHANGEME");
-                DevicesList.Add(tmp);
+                while (r.Read())
+                {
+                    Model.Devices tmp = new Model.Devices();
+                    tmp.Id = r.GetInt32(0);
+                    tmp.Name = r.GetString(1);
+                    tmp.Address = r.GetString(2);
+                    tmp.Type = r.GetString(3);
+                    tmp.Password = Utils.Encrypt.DecryptDES(r.GetString(4), "CHANGEME");
+                    DevicesList.Add(tmp);
+                }
             }
             cbxDevices.ItemsSource = DevicesList;
         }
