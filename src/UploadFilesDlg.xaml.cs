@@ -134,8 +134,7 @@ namespace Telegreeting
             {
                 try
                 {
-                    System.Text.Encoding gb = System.Text.Encoding.GetEncoding("utf-8");
-                    String str = gb.GetString((byte[])e.Result);
+                    String str = System.Text.Encoding.UTF8.GetString(e.Result);
                     App.log.Debug(str);
                     XmlDocument doc = new XmlDocument();
                     doc.LoadXml(str);
