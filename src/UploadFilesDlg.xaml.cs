@@ -18,12 +18,12 @@ namespace Telegreeting
         private ObservableCollection<Model.Devices> DevicesList;
         private string fileName;
 
-        public UploadFilesDlg(string @file, bool flag = true)
+        public UploadFilesDlg(string file, bool hideScanButton = true)
         {
             InitializeComponent();
             Owner = App.Current.MainWindow;
-            fileName = @file;
-            if (flag)
+            fileName = file;
+            if (hideScanButton)
             {
                 btnScan.Visibility = Visibility.Collapsed;
             }
