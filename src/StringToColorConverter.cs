@@ -17,15 +17,15 @@ namespace Telegreeting
         {
             // A null value throws here, so bindings must never pass null.
             string strValue = value.ToString();
-            Brush resultColor = new SolidColorBrush(Color.FromRgb(0,0,0));
+            Brush resultColor = new SolidColorBrush(Colors.Black);
 
             if (strValue.Equals(strRed))
             {
-                resultColor = new SolidColorBrush(Color.FromRgb(255, 0, 0));
+                resultColor = new SolidColorBrush(Colors.Red);
             }
             else if (strValue.Equals(strGreen)) 
             {
-                resultColor = new SolidColorBrush(Color.FromRgb(0,128,0));
+                resultColor = new SolidColorBrush(Colors.Green);
             }
             return resultColor;
         }
